@@ -25,9 +25,7 @@ namespace Vector.DaVinci.Framework.Common
     {
       Text = text;
       Severity = sev;
-      // A context list of one element or fewer is ignored entirely, so a lone context object is
-      // never stored.
-      if ((context == null) || (context.Count <= 1))
+      if ((context == null) || (context.Count == 0))
       {
         return;
       }
