@@ -106,21 +106,6 @@ namespace Vector.DaVinci.Framework.Common
       if (e.InnerException != null)
       {
         GetAllErrorInfosFromException(e.InnerException, errorList);
-        if (e.InnerException is FileLoadException fileLoadException && (null != fileLoadException.FusionLog))
-        {
-          string[] strings = fileLoadException.FusionLog.Split(new[] { '\n' });
-          errorList.AddRange(strings);
-        }
-        if (e.InnerException is FileNotFoundException fileLoadException2 && (null != fileLoadException2.FusionLog))
-        {
-          string[] strings = fileLoadException2.FusionLog.Split(new[] { '\n' });
-          errorList.AddRange(strings);
-        }
-        if (e.InnerException is ReflectionTypeLoadException ex)
-        {
-          foreach (var loaderException in ex.LoaderExceptions)
-            GetAllErrorInfosFromException(loaderException, errorList);
-        }
       }
 
       if (e is FileLoadException fileLoadException3 && (null != fileLoadException3.FusionLog))
