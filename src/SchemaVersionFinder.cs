@@ -61,7 +61,7 @@ namespace Vector.DaVinci.Framework.Common
         }
       }
 
-      // On this path the reader is not closed, leaving the file open until collected.
+      xtr.Close();
       return null;
     }
   }
