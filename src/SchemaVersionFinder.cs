@@ -11,7 +11,7 @@ namespace Vector.DaVinci.Framework.Common
     /// </summary>
     public static string FindSchemaVersion(string file)
     {
-      var xtr = new XmlTextReader(file);
+      using var xtr = new XmlTextReader(file);
       // No resolver, so external entities and DTDs are not fetched while reading.
       xtr.XmlResolver = null;
 
@@ -61,7 +61,6 @@ namespace Vector.DaVinci.Framework.Common
         }
       }
 
-      xtr.Close();
       return null;
     }
   }

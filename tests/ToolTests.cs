@@ -87,6 +87,10 @@ namespace Vector.DaVinci.Framework.Common.Tests
         Assert.Null(SchemaVersionFinder.FindSchemaVersion(temp.TempFilePath));
         // The reader is closed, so the file can be opened exclusively.
         new FileStream(temp.TempFilePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+
+        File.WriteAllText(temp.TempFilePath, "<a><b></a>");
+        Assert.Throws<System.Xml.XmlException>(() => SchemaVersionFinder.FindSchemaVersion(temp.TempFilePath));
+        new FileStream(temp.TempFilePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
       }
     }
 
