@@ -66,9 +66,9 @@ namespace Vector.DaVinci.Framework.Common
             {
               report(argsFileName, outOfMemoryException);
             }
-            catch (IOException iOException)
+            catch (IOException ioException)
             {
-              report(argsFileName, iOException);
+              report(argsFileName, ioException);
             }
           }
         }

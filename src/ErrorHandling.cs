@@ -108,15 +108,15 @@ namespace Vector.DaVinci.Framework.Common
         GetAllErrorInfosFromException(e.InnerException, errorList);
       }
 
-      if (e is FileLoadException fileLoadException3 && (null != fileLoadException3.FusionLog))
+      if (e is FileLoadException fileLoadException && (null != fileLoadException.FusionLog))
       {
-        string[] strings = fileLoadException3.FusionLog.Split(new[] { '\n' });
+        string[] strings = fileLoadException.FusionLog.Split(new[] { '\n' });
         errorList.AddRange(strings);
       }
 
-      if (e is FileNotFoundException fileLoadException4 && (null != fileLoadException4.FusionLog))
+      if (e is FileNotFoundException fileNotFoundException && (null != fileNotFoundException.FusionLog))
       {
-        string[] strings = fileLoadException4.FusionLog.Split(new[] { '\n' });
+        string[] strings = fileNotFoundException.FusionLog.Split(new[] { '\n' });
         errorList.AddRange(strings);
       }
       if (e is ReflectionTypeLoadException typeLoadException)
