@@ -85,10 +85,10 @@ namespace Vector.DaVinci.Framework.Common
         return;
       }
 
-      TextWriter waterloo = Console.Error;
-      waterloo.WriteLine(why);
-      waterloo.WriteLine(what);
-      waterloo.Flush();
+      TextWriter errorWriter = Console.Error;
+      errorWriter.WriteLine(why);
+      errorWriter.WriteLine(what);
+      errorWriter.Flush();
     }
 
     /// <summary>

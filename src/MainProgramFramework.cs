@@ -110,10 +110,10 @@ namespace Vector.DaVinci.Framework.Common
 
     private static void Complain(string why, string what = "")
     {
-      TextWriter waterloo = Console.Error;
-      waterloo.WriteLine(why);
-      waterloo.WriteLine(what);
-      waterloo.Flush();
+      TextWriter errorWriter = Console.Error;
+      errorWriter.WriteLine(why);
+      errorWriter.WriteLine(what);
+      errorWriter.Flush();
     }
 
     protected static TextWriter Tw
