@@ -14,14 +14,14 @@ namespace Vector.DaVinci.Framework.Common
       // The Chances that we get a name clash e.g. with a build from another user are
       // pretty low, but it's more robust to check if the generated name already
       // exists.
-      var uniquePath = Path.Combine(Path.GetTempPath(), string.Format("DV_{0}", (Path.GetFileNameWithoutExtension(Path.GetRandomFileName()))));
+      var uniquePath = Path.Combine(Path.GetTempPath(), string.Format("DV_{0}", Path.GetFileNameWithoutExtension(Path.GetRandomFileName())));
 
       var sequenceNumber = 0;
 
       // Suffixes are appended cumulatively, so repeated clashes give names like DV_x_0_1.
       while (Directory.Exists(uniquePath))
       {
-        uniquePath = string.Format("{0}_{1}", uniquePath, (sequenceNumber++).ToString());
+        uniquePath = string.Format("{0}_{1}", uniquePath, sequenceNumber++);
       }
       var tempDirectory = Directory.CreateDirectory(uniquePath);
       // Only the path is produced; the file itself is not created here.
