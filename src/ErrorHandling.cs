@@ -259,7 +259,7 @@ namespace Vector.DaVinci.Framework.Common
     }
 
     /// <summary>
-    /// Context is not copied, so the copy holds the unformatted text.
+    /// Context is not copied; the copy holds the text as the item formats it.
     /// </summary>
     public ErrorTextItem(ErrorTextItem item)
     {
