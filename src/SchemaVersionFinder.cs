@@ -39,7 +39,6 @@ namespace Vector.DaVinci.Framework.Common
                   continue;
                 }
                 var schemaVersion = tokens[4];
-                xtr.Close();
                 return schemaVersion;
               }
               break;
